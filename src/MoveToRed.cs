@@ -6,6 +6,7 @@ namespace SuicideBomber
     using GarageGames.Torque.T2D;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Audio;
+    using Sim = GarageGames.Torque.Sim;
 
     /// <summary>
     /// Moves a component to its target position

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SuicideBomber.Tests
+{
+    /// <summary>
+    /// Runs the program from Game.Main with a script of typed commands and returns what it
+    /// printed. An Action in the script runs inside the frame loop, at the start of the frame in
+    /// which the next command would be read.
+    /// </summary>
+    public static class GameRun
+    {
+        /// <summary>
+        /// The typed commands that reach the main menu with pad 1.
+        /// </summary>
+        public static readonly object[] ToMenu = { "wait 600", "a" };
+
+        public static string Play(params object[] script)
+        {
+            TextReader oldIn = Console.In;
+            TextWriter oldOut = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetIn(new ScriptReader(script));
+            Console.SetOut(output);
+            try
+            {
+                Game.Main();
+            }
+            finally
+            {
+                Console.SetIn(oldIn);
+                Console.SetOut(oldOut);
+            }
+            return output.ToString();
+        }
+
+        public static object[] Script(params object[] parts)
+        {
+            List<object> script = new List<object>();
+            foreach (object part in parts)
+            {
+                if (part is object[])
+                {
+                    script.AddRange((object[])part);
+                }
+                else
+                {
+                    script.Add(part);
+                }
+            }
+            return script.ToArray();
+        }
+
+        /// <summary>
+        /// The last screen printed.
+        /// </summary>
+        public static string LastScreen(string output)
+        {
+            return output.Substring(output.LastIndexOf("screen ", StringComparison.Ordinal));
+        }
+
+        private class ScriptReader : TextReader
+        {
+            private readonly Queue<object> _script;
+
+            public ScriptReader(object[] script)
+            {
+                _script = new Queue<object>(script);
+            }
+
+            public override string ReadLine()
+            {
+                while (_script.Count > 0)
+                {
+                    object next = _script.Dequeue();
+                    if (next is Action)
+                    {
+                        ((Action)next)();
+                    }
+                    else
+                    {
+                        return (string)next;
+                    }
+                }
+                return null;
+            }
+        }
+    }
+}
