@@ -19,12 +19,12 @@ namespace SuicideBomber.Tests
         /// </summary>
         public static readonly object[] ToMenu = { "wait 600", "a" };
 
-        public static string Play(params object[] script)
+        public static string Play(params object[] parts)
         {
             TextReader oldIn = Console.In;
             TextWriter oldOut = Console.Out;
             StringWriter output = new StringWriter();
-            Console.SetIn(new ScriptReader(script));
+            Console.SetIn(new ScriptReader(Script(parts)));
             Console.SetOut(output);
             try
             {
