@@ -67,14 +67,14 @@ namespace SuicideBomber
 
 
                     break;
+                case AiState.AiChase:
                 case AiState.AiAttack:
                     _pathAI.Active = false;
                     _proximityAI.Active = true;
                     _playerchaseAI.Active = true;
                     break;
 
-                // Any other state, including AiChase, leaves every Active flag as it was on the
-                // previous tick.
+                // Any other state leaves every Active flag as it was on the previous tick.
                 default:
                     break;
             }

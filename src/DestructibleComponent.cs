@@ -124,9 +124,8 @@ namespace SuicideBomber
             if (_health > 0.0f)
             {
                 _health -= value;
-                // DeathCount goes up on every hit while the owner is not marked for deletion, not
-                // only on a killing hit.
-                if (Owner.MarkForDelete == false) // if this is the first hit that will kill it
+                // DeathCount goes up once, on the hit that takes the health to 0 or below.
+                if (_health <= 0.0f && Owner.MarkForDelete == false) // if this is the first hit that will kill it
                 {
                     Game.Instance.DeathCount++;
                 }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using GarageGames.Torque.Core;
+using GarageGames.Torque.T2D;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -53,6 +56,38 @@ namespace SuicideBomber.Tests
                 }
             }
             return script.ToArray();
+        }
+
+        /// <summary>
+        /// Registers a scene object built in code, as a level scene would hold it.
+        /// </summary>
+        public static T2DSceneObject Scene(string name, float x, float y, params TorqueComponent[] components)
+        {
+            T2DSceneObject obj = Build(new T2DSceneObject(), name, x, y, components);
+            TorqueObjectDatabase.Instance.Register(obj);
+            return obj;
+        }
+
+        /// <summary>
+        /// Registers a template (findable, inert until cloned).
+        /// </summary>
+        public static T Template<T>(T obj, string name, params TorqueComponent[] components) where T : T2DSceneObject
+        {
+            obj.IsTemplate = true;
+            Build(obj, name, 0, 0, components);
+            TorqueObjectDatabase.Instance.Register(obj);
+            return obj;
+        }
+
+        private static T Build<T>(T obj, string name, float x, float y, TorqueComponent[] components) where T : T2DSceneObject
+        {
+            obj.Name = name;
+            obj.Position = new Vector2(x, y);
+            foreach (TorqueComponent component in components)
+            {
+                obj.Components.AddComponent(component);
+            }
+            return obj;
         }
 
         /// <summary>
