@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using GarageGames.Torque.Core;
 using GarageGames.Torque.T2D;
 using Microsoft.Xna.Framework;
@@ -91,11 +93,45 @@ namespace SuicideBomber.Tests
         }
 
         /// <summary>
+        /// Reads a private field of the game's own objects.
+        /// </summary>
+        public static T Field<T>(object obj, string name)
+        {
+            return (T)obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
+        }
+
+        /// <summary>
+        /// The registered objects that are clones of nothing named: projectiles, effects.
+        /// </summary>
+        public static List<T2DSceneObject> Unnamed()
+        {
+            return TorqueObjectDatabase.Instance.Objects.OfType<T2DSceneObject>().Where(o => o.Name == null).ToList();
+        }
+
+        /// <summary>
         /// The last screen printed.
         /// </summary>
         public static string LastScreen(string output)
         {
             return output.Substring(output.LastIndexOf("screen ", StringComparison.Ordinal));
+        }
+
+        /// <summary>
+        /// Random numbers picked by the test, for the game's ggRandom.
+        /// </summary>
+        public class FixedRandom : Random
+        {
+            private readonly Func<int, int, int> _pick;
+
+            public FixedRandom(Func<int, int, int> pick)
+            {
+                _pick = pick;
+            }
+
+            public override int Next(int minValue, int maxValue)
+            {
+                return _pick(minValue, maxValue);
+            }
         }
 
         private class ScriptReader : TextReader
