@@ -202,7 +202,7 @@ namespace GarageGames.Torque.Core
 
         public T FindObject<T>(string name) where T : class
         {
-            return _objects.OfType<T>().FirstOrDefault(o => (o as TorqueObject).Name == name);
+            return _objects.Where(o => o.Name == name).OfType<T>().FirstOrDefault();
         }
 
         internal void Unregister(TorqueObject obj)

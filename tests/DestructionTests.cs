@@ -10,7 +10,7 @@ namespace SuicideBomber.Tests
 {
     public class DestructionTests
     {
-        private static T2DCollisionInfo _info;
+        private static T2DCollisionInfo _info = new T2DCollisionInfo();
         private static T2DResolveCollisionDelegate _resolve;
         private static T2DCollisionMaterial _material;
 

@@ -24,6 +24,9 @@ namespace SuicideBomber.Tests
         /// </summary>
         public static readonly object[] ToMenu = { "wait 600", "a" };
 
+        /// <summary>
+        /// Runs the program on the script (commands, actions, and arrays of them).
+        /// </summary>
         public static string Play(params object[] parts)
         {
             TextReader oldIn = Console.In;
@@ -43,6 +46,9 @@ namespace SuicideBomber.Tests
             return output.ToString();
         }
 
+        /// <summary>
+        /// One script of the parts, with their arrays laid out in place.
+        /// </summary>
         public static object[] Script(params object[] parts)
         {
             List<object> script = new List<object>();

@@ -9,7 +9,7 @@ namespace SuicideBomber.Tests
 {
     public class WeaponTests
     {
-        private static T2DCollisionInfo _info;
+        private static T2DCollisionInfo _info = new T2DCollisionInfo();
         private static T2DResolveCollisionDelegate _resolve;
         private static T2DCollisionMaterial _material;
 
