@@ -14,7 +14,7 @@ namespace SuicideBomber.Tests
         /// </summary>
         private static void BuildLevel()
         {
-            GameRun.Scene("fort", 0, 20, new DestructibleComponent { Health = 1000, MaxHealth = 1000 });
+            GameRun.Scene("fort", 0, 20, new DestructibleComponent { Health = 600, MaxHealth = 1000 });
             GameRun.Scene("aiming", 0, 0, new MovementComponent { Speed = 30 });
             foreach (string name in new[] { "JeepLauncherTemplate", "tankLauncherTemplate", "heliLauncherTemplate", "truckLauncherTemplate" })
             {
@@ -51,6 +51,7 @@ namespace SuicideBomber.Tests
                 Assert.Equal(12, Game.Instance.LevelCount);
                 Assert.Equal(0, Game.Instance.ScoreText);
                 Assert.Equal(1000, Game.Instance.BaseHealth);
+                Assert.Equal(1000, Find("fort").Components.FindComponent<DestructibleComponent>().Health);
                 Assert.Equal(17, Rate("JeepLauncherTemplate"));
                 Assert.Equal(4, Rate("tankLauncherTemplate"));
                 Assert.Equal(0, Rate("heliLauncherTemplate"));
