@@ -9,11 +9,6 @@ namespace SuicideBomber.Tests
 {
     public class AiTests
     {
-        private static void AssertNear(Vector2 expected, Vector2 actual)
-        {
-            Assert.True(Vector2.Distance(expected, actual) < 0.001f, "expected " + expected + ", was " + actual);
-        }
-
         [Fact]
         public void ChaseProximityAttackAndBladesDoTheirTick()
         {
@@ -31,12 +26,12 @@ namespace SuicideBomber.Tests
                 heli = GameRun.Scene("heli", 0, 0, new BladeSpinComponent { Speed = 100 });
             }), "wait 4", (Action)(() =>
             {
-                AssertNear(new Vector2(0, -20), chaser.Physics.Velocity);
+                GameRun.AssertNear(new Vector2(0, -20), chaser.Physics.Velocity);
                 Assert.Equal(0, chaser.Rotation);
                 Assert.Equal(90, gunner.Rotation, 3);
                 Assert.True(proximity.IsAttackInProgress);
                 Assert.Equal(4, GameRun.Unnamed().Count);
-                AssertNear(new Vector2(10, 0), GameRun.Unnamed()[0].Physics.Velocity);
+                GameRun.AssertNear(new Vector2(10, 0), GameRun.Unnamed()[0].Physics.Velocity);
                 Assert.Equal(40, heli.Rotation);
                 proximity.TargetObject.Position = new Vector2(131, -80);
             }), "wait 1", (Action)(() =>
@@ -59,7 +54,7 @@ namespace SuicideBomber.Tests
                 far = GameRun.Scene("far", 0, 31, new AiPlayerChaseComponent { TargetObject = target, AIType = avoid, Speed = 20 });
             }), "wait 1", (Action)(() =>
             {
-                AssertNear(new Vector2(0, 20), near.Physics.Velocity);
+                GameRun.AssertNear(new Vector2(0, 20), near.Physics.Velocity);
                 Assert.Equal(0, near.Rotation);
                 Assert.Equal(Vector2.Zero, far.Physics.Velocity);
                 Assert.Equal(new Vector2(0, 31), far.Position);

@@ -10,13 +10,9 @@ namespace SuicideBomber.Tests
 {
     public class DestructionTests
     {
-        private static T2DCollisionInfo _info = new T2DCollisionInfo();
-        private static T2DResolveCollisionDelegate _resolve;
-        private static T2DCollisionMaterial _material;
-
         private static void Hit(T2DSceneObject bullet, T2DSceneObject target)
         {
-            WeaponComponent.WeaponDamage(bullet, target, _info, ref _resolve, ref _material);
+            GameRun.Collide(WeaponComponent.WeaponDamage, bullet, target);
         }
 
         private static void Kill(float x, float y)

@@ -99,6 +99,21 @@ namespace SuicideBomber.Tests
         }
 
         /// <summary>
+        /// Calls a collision handler with the arguments the engine passes.
+        /// </summary>
+        public static void Collide(T2DOnCollisionDelegate handler, T2DSceneObject ourObject, T2DSceneObject theirObject)
+        {
+            T2DResolveCollisionDelegate resolve = null;
+            T2DCollisionMaterial material = null;
+            handler(ourObject, theirObject, new T2DCollisionInfo(), ref resolve, ref material);
+        }
+
+        public static void AssertNear(Vector2 expected, Vector2 actual)
+        {
+            Assert.True(Vector2.Distance(expected, actual) < 0.001f, "expected " + expected + ", was " + actual);
+        }
+
+        /// <summary>
         /// Reads a private field of the game's own objects.
         /// </summary>
         public static T Field<T>(object obj, string name)

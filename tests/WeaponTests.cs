@@ -9,15 +9,6 @@ namespace SuicideBomber.Tests
 {
     public class WeaponTests
     {
-        private static T2DCollisionInfo _info = new T2DCollisionInfo();
-        private static T2DResolveCollisionDelegate _resolve;
-        private static T2DCollisionMaterial _material;
-
-        private static void AssertNear(Vector2 expected, Vector2 actual)
-        {
-            Assert.True(Vector2.Distance(expected, actual) < 0.001f, "expected " + expected + ", was " + actual);
-        }
-
         [Fact]
         public void LauncherJumpsToAnEdgeAndFiresAtTheTargetUntilTheLevelIsLaunched()
         {
@@ -40,7 +31,7 @@ namespace SuicideBomber.Tests
             }), "wait 1", (Action)(() =>
             {
                 Assert.Equal(1, Game.Instance.LaunchCount);
-                AssertNear(toFort, GameRun.Unnamed().Single().Physics.Velocity);
+                GameRun.AssertNear(toFort, GameRun.Unnamed().Single().Physics.Velocity);
             }), "wait 20", (Action)(() =>
             {
                 Assert.Equal(3, Game.Instance.LaunchCount);
@@ -60,14 +51,14 @@ namespace SuicideBomber.Tests
                 LaunchWeaponComponent weapon = new LaunchWeaponComponent { HitPoints = 4, FireDelay = 1, FireWeaponEventName = "launch" };
                 GameRun.Scene("launcher", 0, 0, weapon);
 
-                LaunchWeaponComponent.WeaponDamage(shell, enemy, _info, ref _resolve, ref _material);
+                GameRun.Collide(LaunchWeaponComponent.WeaponDamage, shell, enemy);
                 Assert.Equal(6, health.Health);
                 Assert.Equal(new Vector2(5, 5), GameRun.Unnamed().Single().Position);
 
                 shell.Physics.Velocity = new Vector2(3, 3);
-                LaunchWeaponComponent.PerimeterStop(shell, enemy, _info, ref _resolve, ref _material);
+                GameRun.Collide(LaunchWeaponComponent.PerimeterStop, shell, enemy);
                 Assert.Equal(new Vector2(3, 3), shell.Physics.Velocity);
-                LaunchWeaponComponent.PerimeterStop(shell, GameRun.Scene("perimeter", 0, 0), _info, ref _resolve, ref _material);
+                GameRun.Collide(LaunchWeaponComponent.PerimeterStop, shell, GameRun.Scene("perimeter", 0, 0));
                 Assert.Equal(Vector2.Zero, shell.Physics.Velocity);
 
                 T2DSceneObject rocket = GameRun.Template(new T2DSceneObject(), "rocketTemplate");
@@ -94,7 +85,7 @@ namespace SuicideBomber.Tests
                 T2DSceneObject shot = GameRun.Unnamed().Single();
                 Assert.Equal(new Vector2(10, 10), shot.Position);
                 Assert.Equal(90, shot.Rotation, 3);
-                AssertNear(new Vector2(100, 0), shot.Physics.Velocity);
+                GameRun.AssertNear(new Vector2(100, 0), shot.Physics.Velocity);
                 Assert.Same(enemies, shot.Collision.CollidesWith);
             }));
             Assert.Contains("sound gun\n", output);
@@ -137,12 +128,12 @@ namespace SuicideBomber.Tests
                 T2DSceneObject fortObject = GameRun.Scene("fort", 0, 20, fort);
                 new WeaponComponent().HitPoints = 20;
 
-                WeaponComponent.NMEJeepWeaponDamage(GameRun.Scene("jeepShot", 1, 0), fortObject, _info, ref _resolve, ref _material);
-                WeaponComponent.NMETankWeaponDamage(GameRun.Scene("tankShot", 2, 0), fortObject, _info, ref _resolve, ref _material);
-                WeaponComponent.NMEHeliWeaponDamage(GameRun.Scene("heliShot", 3, 0), fortObject, _info, ref _resolve, ref _material);
+                GameRun.Collide(WeaponComponent.NMEJeepWeaponDamage, GameRun.Scene("jeepShot", 1, 0), fortObject);
+                GameRun.Collide(WeaponComponent.NMETankWeaponDamage, GameRun.Scene("tankShot", 2, 0), fortObject);
+                GameRun.Collide(WeaponComponent.NMEHeliWeaponDamage, GameRun.Scene("heliShot", 3, 0), fortObject);
                 Assert.Equal(940, fort.Health);
                 Assert.Equal(0, Game.Instance.DeathCount);
-                WeaponComponent.NMETruckWeaponDamage(GameRun.Scene("truck", 4, 0), fortObject, _info, ref _resolve, ref _material);
+                GameRun.Collide(WeaponComponent.NMETruckWeaponDamage, GameRun.Scene("truck", 4, 0), fortObject);
 
                 Assert.Equal(890, fort.Health);
                 Assert.Equal(890, Game.Instance.BaseHealth);
@@ -162,13 +153,13 @@ namespace SuicideBomber.Tests
                 T2DSceneObject tower = GameRun.Scene("tower", 0, 0, new WeaponComponent { ProjectileTemplate = bullet, FireDelay = 1, ShotSpeed = 10, FireSound = "" });
                 T2DSceneObject enemy = GameRun.Scene("enemy", 50, 0);
 
-                WeaponComponent.AITurretAim(enemy, GameRun.Scene("above", 0, -50), _info, ref _resolve, ref _material);
+                GameRun.Collide(WeaponComponent.AITurretAim, enemy, GameRun.Scene("above", 0, -50));
                 Assert.Equal(0, turret.Rotation);
-                AssertNear(new Vector2(0, -10), GameRun.Unnamed().Single().Physics.Velocity);
+                GameRun.AssertNear(new Vector2(0, -10), GameRun.Unnamed().Single().Physics.Velocity);
 
                 MovementComponent.NME_Enter(tower, enemy);
                 MovementComponent.NME_Stay(tower, enemy);
-                CollisionAttackComponent1.FireRange(tower, enemy, _info, ref _resolve, ref _material);
+                GameRun.Collide(CollisionAttackComponent1.FireRange, tower, enemy);
                 Assert.Equal(3, GameRun.Unnamed().Count(s => Vector2.Distance(s.Physics.Velocity, new Vector2(10, 0)) < 0.001f));
             }));
         }
