@@ -131,6 +131,10 @@ namespace SuicideBomber
 			{
 				_staticCue.Stop(AudioStopOptions.Immediate);
 			}
+			if (_cueMoving != null)
+			{
+				_cueMoving.Stop(AudioStopOptions.Immediate);
+			}
 			base._OnUnregister();
 		}
 
@@ -141,14 +145,13 @@ namespace SuicideBomber
 		#endregion
 
         /// <summary>
-        /// Needs the target found during registration; without a target object, _targetPosition is
-        /// null.
+        /// Does nothing without the target found during registration.
         /// </summary>
         private void _DoMove()
         {
             // Movement and the moving sound run only while the object is away from the target.
             // After the snap below this check is false until the target moves.
-            if (SceneObject.Position != _targetPosition.Value)
+            if (_targetPosition != null && SceneObject.Position != _targetPosition.Value)
             {
                 if (_cueMoving != null)
                 {

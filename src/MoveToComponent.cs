@@ -139,6 +139,10 @@ namespace SuicideBomber
 			{
 				_staticCue.Stop(AudioStopOptions.Immediate);
 			}
+			if (_cueMoving != null)
+			{
+				_cueMoving.Stop(AudioStopOptions.Immediate);
+			}
 			base._OnUnregister();
 		}
 
@@ -149,14 +153,13 @@ namespace SuicideBomber
 		#endregion
 
         /// <summary>
-        /// Assumes a target interface was found during registration; with no target object,
-        /// _targetPosition is null here.
+        /// Does nothing when no target interface was found during registration.
         /// </summary>
         private void _DoMove()
         {
             
 
-            if (SceneObject.Position != _targetPosition.Value)
+            if (_targetPosition != null && SceneObject.Position != _targetPosition.Value)
             {
                 if (_cueMoving != null)
                 {

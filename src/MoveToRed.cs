@@ -170,7 +170,7 @@ namespace SuicideBomber
                 return false;
             }
 
-            // With no target, _targetPosition stays null and the first tick throws in _DoMove.
+            // With no target, _targetPosition stays null and _DoMove does nothing.
             if (TargetObject != null)
             {
                 _targetPosition = TargetObject.Components.GetInterface<ValueInterface<Vector2>>("Vector2", _color);
@@ -202,6 +202,11 @@ namespace SuicideBomber
                 _staticCue.Stop(AudioStopOptions.Immediate);
             }
 
+            if (_cueMoving != null)
+            {
+                _cueMoving.Stop(AudioStopOptions.Immediate);
+            }
+
             base._OnUnregister();
         }
 
@@ -221,7 +226,7 @@ namespace SuicideBomber
         {
             // Exact float comparison; once the snap below has placed the object on the target,
             // ticks do nothing until the target moves.
-            if (SceneObject.Position != _targetPosition.Value)
+            if (_targetPosition != null && SceneObject.Position != _targetPosition.Value)
             {
                 if (_cueMoving != null)
                 {

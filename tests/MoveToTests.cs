@@ -1,4 +1,5 @@
 using System;
+using GarageGames.Torque.Core;
 using GarageGames.Torque.T2D;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -16,7 +17,10 @@ namespace SuicideBomber.Tests
         public void UnitDrivesToItsColoursPointAndStops(Type type, string colour, float x, float y)
         {
             dynamic unit = Activator.CreateInstance(type);
+            dynamic early = Activator.CreateInstance(type);
             T2DSceneObject unitObject = null;
+            T2DSceneObject earlyObject = null;
+            T2DSceneObject lostObject = null;
             Vector2 point = new Vector2(x, y);
             string output = GameRun.Play((Action)(() =>
             {
@@ -26,8 +30,16 @@ namespace SuicideBomber.Tests
                 unit.MovingSound = "engine";
                 unit.StaticSound = "idle";
                 unitObject = GameRun.Scene("unit", 0, 30, unit);
+                early.TargetObject = unit.TargetObject;
+                early.Color = colour;
+                early.MovingSound = "engine";
+                earlyObject = GameRun.Scene("early", 0, 30, early);
+                // With no target a unit stands where it is.
+                lostObject = GameRun.Scene("lost", 5, 5, (TorqueComponent)Activator.CreateInstance(type));
             }), "wait 1", (Action)(() =>
             {
+                // Deleted on its way: its engine must fall silent.
+                earlyObject.MarkForDelete = true;
                 Assert.Equal(60, Vector2.Distance(unitObject.Physics.Velocity, Vector2.Zero), 3);
                 Assert.Equal(T2DVectorUtil.AngleFromTarget(new Vector2(0, 30), point), unitObject.Rotation, 3);
                 Assert.True(GameRun.Field<Cue>(unit, "_cueMoving").IsPlaying);
@@ -37,6 +49,8 @@ namespace SuicideBomber.Tests
                 Assert.Equal(Vector2.Zero, unitObject.Physics.Velocity);
                 Assert.True(GameRun.Field<Cue>(unit, "_cueMoving").IsPaused);
                 Assert.True(GameRun.Field<Cue>(unit, "_staticCue").IsPlaying);
+                Assert.False(GameRun.Field<Cue>(early, "_cueMoving").IsPlaying);
+                Assert.Equal(new Vector2(5, 5), lostObject.Position);
                 unitObject.MarkForDelete = true;
             }), "wait 1", (Action)(() =>
             {
