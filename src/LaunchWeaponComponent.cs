@@ -132,8 +132,7 @@ namespace SuicideBomber
         /// </summary>
         public Vector2 Direction
         {
-            // Write-only and not copied by CopyTo, so a clone must have its direction set before
-            // firing.
+            // Write-only; CopyTo hands it to a clone.
             set
             {
                 _direction = value;
@@ -216,6 +215,7 @@ namespace SuicideBomber
             wc.FireDelay = FireDelay;
             wc.ProjectileTemplate = ProjectileTemplate;
             wc.FireWeaponEventName = FireWeaponEventName;
+            wc._direction = _direction;
         }
 
         #endregion
@@ -337,6 +337,7 @@ namespace SuicideBomber
 
         protected override void _OnUnregister()
         {
+            TorqueEventManager.Instance.MgrSilenceEvents<string>(_fireweaponEvent, FireEventHandler);
             base._OnUnregister();
         }
 
@@ -349,11 +350,11 @@ namespace SuicideBomber
         #region Private methods
         protected void FireEventHandler(string eventName, string ProjectileTemplateName)
         {
-            // A null payload keeps the current template. A name that is found replaces
-            // ProjectileTemplate for this and all later shots.
+            // A null payload, or a name that nothing has, keeps the current template. A name that
+            // is found replaces ProjectileTemplate for this and all later shots.
             if (ProjectileTemplateName != null)
             {
-                ProjectileTemplate = TorqueObjectDatabase.Instance.FindObject<T2DSceneObject>(ProjectileTemplateName);
+                ProjectileTemplate = TorqueObjectDatabase.Instance.FindObject<T2DSceneObject>(ProjectileTemplateName) ?? ProjectileTemplate;
             }
             FireWeapon ();
         }

@@ -206,8 +206,8 @@ namespace SuicideBomber
         public override void CopyTo(TorqueComponent obj)
         {
             base.CopyTo(obj);
-            // Static HitPoints makes line 193 a self-assignment of the shared value, and Direction
-            // is write-only, so the clone's direction is not copied and stays at its default.
+            // Static HitPoints makes its line a self-assignment of the shared value. Direction is
+            // write-only, so its field is copied directly.
             WeaponComponent t = obj as WeaponComponent;
             t.EnemyType = EnemyType;
             t.HitPoints = HitPoints;
@@ -216,6 +216,7 @@ namespace SuicideBomber
             t.ProjectileTemplate = ProjectileTemplate;
             t.FireWeaponEventName = FireWeaponEventName;
             t.FireSound = FireSound;
+            t._direction = _direction;
         }
         
         /// <summary>
@@ -420,6 +421,7 @@ namespace SuicideBomber
         /// </remarks>
         protected override void _OnUnregister()
         {
+            TorqueEventManager.Instance.MgrSilenceEvents(_fireweaponEvent, new TorqueEventDelegate<string>(this.FireEventHandler));
             base._OnUnregister();
         }
 
@@ -429,14 +431,13 @@ namespace SuicideBomber
         }
 
         /// <summary>
-        /// A null template name keeps the current ProjectileTemplate; a name that is not found
-        /// leaves it null and the clone in FireWeapon fails.
+        /// A null template name, or one that is not found, keeps the current ProjectileTemplate.
         /// </summary>
         protected void FireEventHandler(string eventName, string ProjectileTemplateName)
         {
             if (ProjectileTemplateName != null)
             {
-                ProjectileTemplate = TorqueObjectDatabase.Instance.FindObject<T2DSceneObject>(ProjectileTemplateName);
+                ProjectileTemplate = TorqueObjectDatabase.Instance.FindObject<T2DSceneObject>(ProjectileTemplateName) ?? ProjectileTemplate;
             }
             FireWeapon();
         }

@@ -252,6 +252,18 @@ namespace GarageGames.Torque.Core
         }
 
         /// <summary>
+        /// Stops that delegate from hearing the event.
+        /// </summary>
+        public void MgrSilenceEvents<T>(TorqueEvent<T> torqueEvent, TorqueEventDelegate<T> handler)
+        {
+            List<Delegate> listeners;
+            if (_listeners.TryGetValue(torqueEvent.Name ?? "", out listeners))
+            {
+                listeners.Remove(handler);
+            }
+        }
+
+        /// <summary>
         /// The engine's side, used by a scene's triggers: calls every listener of that event.
         /// </summary>
         public void MgrPostEvent<T>(string eventName, T data)

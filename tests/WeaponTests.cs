@@ -42,6 +42,7 @@ namespace SuicideBomber.Tests
         [Fact]
         public void LaunchedShotsDamageStopAtThePerimeterAndTheFireEventSwapsTheShot()
         {
+            T2DSceneObject launcher = null;
             GameRun.Play((Action)(() =>
             {
                 T2DSceneObject spark = GameRun.Template(new T2DParticleEffect(), "sparkTemplate");
@@ -49,7 +50,7 @@ namespace SuicideBomber.Tests
                 T2DSceneObject enemy = GameRun.Scene("enemy", 0, 0, health);
                 T2DSceneObject shell = GameRun.Scene("shell", 5, 5);
                 LaunchWeaponComponent weapon = new LaunchWeaponComponent { HitPoints = 4, FireDelay = 1, FireWeaponEventName = "launch" };
-                GameRun.Scene("launcher", 0, 0, weapon);
+                launcher = GameRun.Scene("launcher", 0, 0, weapon);
 
                 GameRun.Collide(LaunchWeaponComponent.WeaponDamage, shell, enemy);
                 Assert.Equal(6, health.Health);
@@ -65,6 +66,38 @@ namespace SuicideBomber.Tests
                 TorqueEventManager.Instance.MgrPostEvent("launch", "rocketTemplate");
                 Assert.Same(rocket, weapon.ProjectileTemplate);
                 Assert.Equal(2, GameRun.Unnamed().Count);
+
+                // A name that nothing has keeps the shot; a deleted launcher no longer listens.
+                TorqueEventManager.Instance.MgrPostEvent("launch", "noSuchTemplate");
+                Assert.Same(rocket, weapon.ProjectileTemplate);
+                Assert.Equal(3, GameRun.Unnamed().Count);
+                launcher.MarkForDelete = true;
+            }), "wait 1", (Action)(() =>
+            {
+                TorqueEventManager.Instance.MgrPostEvent("launch", "rocketTemplate");
+                Assert.Equal(3, GameRun.Unnamed().Count);
+            }));
+        }
+
+        [Fact]
+        public void FireEventShootsFromACloneAlongItsTemplatesAimUntilItIsDeleted()
+        {
+            T2DSceneObject tower = null;
+            GameRun.Play((Action)(() =>
+            {
+                T2DSceneObject bullet = GameRun.Template(new T2DSceneObject(), "bulletTemplate");
+                WeaponComponent gun = new WeaponComponent { ProjectileTemplate = bullet, FireDelay = 1, ShotSpeed = 10, FireSound = "", FireWeaponEventName = "fire" };
+                gun.DirectionAngle = 90;
+                tower = (T2DSceneObject)GameRun.Template(new T2DSceneObject(), "towerTemplate", gun).Clone();
+                tower.Name = "tower";
+                TorqueObjectDatabase.Instance.Register(tower);
+                TorqueEventManager.Instance.MgrPostEvent("fire", (string)null);
+                GameRun.AssertNear(new Vector2(10, 0), GameRun.Unnamed().Single().Physics.Velocity);
+                tower.MarkForDelete = true;
+            }), "wait 1", (Action)(() =>
+            {
+                TorqueEventManager.Instance.MgrPostEvent("fire", (string)null);
+                Assert.Single(GameRun.Unnamed());
             }));
         }
 
