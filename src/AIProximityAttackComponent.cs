@@ -211,12 +211,12 @@ namespace SuicideBomber
             double totalDist = Math.Sqrt(xdist * xdist + ydist * ydist);
 
             // use this distance to find out if an attack is to perform
-            float accuracy = (float)(Game.Instance.ggRandom.Next(_accuracy, 100)) / 100;
-            // This scales the angle itself rather than spreading shots around it. With 50 the
-            // factor is 0.50 to 0.99, so an aim of 90 becomes 45 to 89. The rotation was set
-            // before this, so the sprite still faces the target exactly. A PercentAccuracy of 100
-            // gives a factor of 1; values above 100 make Next throw.
-            angle *= accuracy;
+            float spread = Game.Instance.ggRandom.Next(_accuracy - 100, 101 - _accuracy);
+            // The shot strays up to 100 - PercentAccuracy degrees either side of the aim: with 50,
+            // an aim of 90 becomes 40 to 140. The rotation was set before this, so the sprite still
+            // faces the target exactly. A PercentAccuracy of 100 shoots straight; values above 100
+            // make Next throw.
+            angle += spread;
             // Inclusive, so a target exactly at AttackDistance is attacked. A shot is attempted
             // every tick while in range, subject to the weapon's own rate.
             if (totalDist <= _attackDistance)

@@ -42,6 +42,23 @@ namespace SuicideBomber.Tests
         }
 
         [Fact]
+        public void ProximityShotsStrayNoFurtherFromTheTargetThanTheAccuracyAllows()
+        {
+            GameRun.Play((Action)(() =>
+            {
+                // The lowest roll: the widest miss that a PercentAccuracy of 50 allows.
+                Game.Instance.ggRandom = new GameRun.FixedRandom((min, max) => min);
+                T2DSceneObject bullet = GameRun.Template(new T2DSceneObject(), "bulletTemplate");
+                AiProximityAttackComponent proximity = new AiProximityAttackComponent { TargetObject = GameRun.Scene("west", -20, 0), AttackDistance = 30, PercentAccuracy = 50 };
+                GameRun.Scene("gunner", 0, 0, new WeaponComponent { ProjectileTemplate = bullet, FireDelay = 1, ShotSpeed = 10, FireSound = "" }, proximity);
+            }), "wait 1", (Action)(() =>
+            {
+                float miss = Math.Abs(T2DVectorUtil.AngleFromVector(GameRun.Unnamed().Single().Physics.Velocity) - 270);
+                Assert.True(miss <= 50, "missed by " + miss);
+            }));
+        }
+
+        [Fact]
         public void AvoidFleesWithinThirtyAndOtherwiseStandsStill()
         {
             T2DSceneObject near = null;
