@@ -16,7 +16,7 @@ namespace SuicideBomber
     public class CombatManagerComponent : TorqueComponent, ITickObject
     {
         /// <summary>
-        /// Holds the first registered instance. Any later instance is refused.
+        /// Holds the registered instance. Any other instance is refused while it is registered.
         /// </summary>
         static CombatManagerComponent _instance;
         bool _restartPending;
@@ -50,7 +50,7 @@ namespace SuicideBomber
         }
 
         /// <summary>
-        /// Returns the first instance that registered, or null until one has.
+        /// Returns the registered instance, or null while none is.
         /// </summary>
         public static CombatManagerComponent Instance
         {
@@ -259,6 +259,8 @@ namespace SuicideBomber
 
         protected override void _OnUnregister()
         {
+            if (_instance == this)
+                _instance = null;
             base._OnUnregister();
         }
 

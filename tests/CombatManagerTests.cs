@@ -14,6 +14,7 @@ namespace SuicideBomber.Tests
         {
             CombatManagerComponent manager = new CombatManagerComponent();
             List<T2DSceneObject> first = null;
+            T2DSceneObject combat = null;
             GameRun.Play((Action)(() =>
             {
                 Func<string, T2DSceneObject> template = name => GameRun.Template(new T2DSceneObject(), name);
@@ -25,7 +26,7 @@ namespace SuicideBomber.Tests
                 manager.NMEJeepTemplate = template("nmeJeepTemplate");
                 manager.nmeTankTemplate = template("nmeTankTemplate");
                 manager.NMETruckTemplate = template("nmeTruckTemplate");
-                GameRun.Scene("combat", 0, 0, manager);
+                combat = GameRun.Scene("combat", 0, 0, manager);
 
                 first = GameRun.Unnamed();
                 Assert.Equal(7, first.Count);
@@ -46,6 +47,16 @@ namespace SuicideBomber.Tests
                 Assert.All(first, vehicle => Assert.False(vehicle.IsRegistered));
                 Assert.Equal(7, GameRun.Unnamed().Count);
                 Assert.NotNull(TorqueObjectDatabase.Instance.FindObject<T2DSceneObject>("AimTarget"));
+                combat.MarkForDelete = true;
+            }), "wait 1", (Action)(() =>
+            {
+                // Once the old manager is gone, the next level's manager takes over.
+                CombatManagerComponent next = new CombatManagerComponent();
+                manager.CopyTo(next);
+                T2DSceneObject nextObject = new T2DSceneObject();
+                nextObject.Components.AddComponent(next);
+                Assert.True(TorqueObjectDatabase.Instance.Register(nextObject));
+                Assert.Same(next, CombatManagerComponent.Instance);
             }));
         }
     }
