@@ -210,8 +210,10 @@ namespace SuicideBomber
             fort.GetMountedObjects("*", fireList);
             for (int _index = 0; _index < fireList.Count; _index++)
             {
-                // Every mounted object is dismounted and deleted, not just fires, and the free
-                // links are then reshuffled.
+                // Every mounted object but the turret is a fire: each is dismounted and deleted,
+                // and the free links are then reshuffled.
+                if (fireList[_index].Name == "tGunn")
+                    continue;
                 fireList[_index].Dismount();
                 fireList[_index].MarkForDelete = true;
             }
@@ -222,9 +224,9 @@ namespace SuicideBomber
 
         private void addFire()
         {
-            // Each 125 health maps to one link slot, e.g. 300 health gives slot 3. A link is
-            // cleared once used, so each slot burns at most once.
-            int link = (int)Math.Ceiling(_health / 125.0f);
+            // Each 125 health maps to one link slot, e.g. 300 health gives slot 3; no health left
+            // gives slot 0. A link is cleared once used, so each slot burns at most once.
+            int link = Math.Max(0, (int)Math.Ceiling(_health / 125.0f));
             if (Game.Instance.BaseLinks[link] != null)
             {
                 // Next(1, 4) picks one of three fire templates, onFire1 to onFire3.

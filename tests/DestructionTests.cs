@@ -139,9 +139,15 @@ namespace SuicideBomber.Tests
                 Assert.Null(Game.Instance.BaseLinks[7]);
                 Assert.Equal(840, Game.Instance.BaseHealth);
 
+                T2DSceneObject turret = GameRun.Scene("tGunn", 0, 20);
+                turret.Mount(fortObject, "turret", true);
                 fort.IncreaseHealth(1000);
                 Assert.Equal(1000, fort.Health);
                 Assert.True(fires[0].MarkForDelete);
+                List<T2DSceneObject> kept = new List<T2DSceneObject>();
+                fortObject.GetMountedObjects("*", kept);
+                Assert.Same(turret, kept.Single());
+                Assert.False(turret.MarkForDelete);
                 Assert.NotNull(Game.Instance.BaseLinks[7]);
                 Assert.False(Game.Instance.GameOver);
 
