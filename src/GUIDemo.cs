@@ -127,13 +127,14 @@ namespace SuicideBomber
         }
 
         /// <summary>
-        /// Each tick in which the game is not in trial mode, the menu is toggled.
+        /// Each tick in which the game is not in trial mode, the menu is closed if it is up.
         /// </summary>
         public void ProcessTick(Move move, float elapsed)
         {
             if (!Guide.IsTrialMode)
             {
-                ToggleMenu();
+                if (_menu.Folder == GUICanvas.Instance)
+                    ToggleMenu();
             }
             
         }

@@ -144,6 +144,16 @@ namespace SuicideBomber.Tests
             }));
             Assert.DoesNotContain("dialog", GameRun.LastScreen(back));
 
+            string bought = GameRun.Play(GameRun.ToMenu, (Action)(() =>
+            {
+                GUIDemo offer = new GUIDemo();
+                Guide.IsTrialMode = false;
+                offer.ProcessTick(null, 0);
+                offer.ProcessTick(null, 0);
+            }), "down");
+            Assert.DoesNotContain("dialog", GameRun.LastScreen(bought));
+            Assert.Contains("btn_score_hi", GameRun.LastScreen(bought));
+
             string quit = GameRun.Play(GameRun.ToMenu, "up", "a", "back", "down");
             Assert.Contains("btn_exit_hi", GameRun.LastScreen(quit));
             Assert.Contains("DemoMenu", GameRun.LastScreen(quit));
