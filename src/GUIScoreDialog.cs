@@ -71,8 +71,8 @@ namespace SuicideBomber
       
        
         /// <summary>
-        /// Builds the controls for the current width. The text rows are created only for widths
-        /// 640, 1280 and 1920.
+        /// Builds the controls for the current width. Any width other than 640 and 1920 gets the
+        /// 1280 layout.
         /// </summary>
         void _createDialog()
         {
@@ -193,7 +193,7 @@ namespace SuicideBomber
                 
             }
 
-            if(screenWidth == 1280)
+            if (screenWidth != 640 && screenWidth != 1920)
             {
                 ts1.FontType = "data\\SpriteFont2";
                 ts1.TextColor[CustomColor.Normal] = Color.White;

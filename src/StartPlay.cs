@@ -85,10 +85,10 @@ namespace SuicideBomber
                     else
                         Game.Instance.CurrentPlayerName = dfaultNames[Game.Instance.ggRandom.Next(0, dfaultNames.Length)];
 
-                    // Nothing stops the loop after a match, so if several pads press in the same
-                    // frame each one calls ShowMainMenu and the last one found becomes the current
-                    // player.
+                    // The loop stops at the first match, so if several pads press in the same frame
+                    // the first one found becomes the current player.
                     Game.Instance.ShowMainMenu();
+                    break;
                 }
             }
             base.OnRender(offset, updateRect);
