@@ -62,8 +62,8 @@ namespace SuicideBomber
         public int LevelCount { get; set; }
         public int DeathCount { get; set; }
         public int CurrentLevel { get; set; }
-        public GUIDialog1 _dialog1;
-        public GUIExitDialog _exit1;
+        public GUIWaveDialog _waveDialog;
+        public GUIExitDialog _exitDialog;
         //Player related variables
         public PlayerIndex CurrentPlayer { get; set; }
         public string CurrentPlayerName { get; set; }
@@ -209,12 +209,12 @@ namespace SuicideBomber
             LoadLevel();
             GuiPlay playGUI = new GuiPlay();
             GUICanvas.Instance.SetContentControl(playGUI);
-            _dialog1 = new GUIDialog1();
+            _waveDialog = new GUIWaveDialog();
             // Toggled right after creation, presumably to begin in the hidden state; each toggle
             // flips the visibility.
-            _dialog1.ToggleMenu();
-            _exit1 = new GUIExitDialog();
-            _exit1.ToggleMenu();
+            _waveDialog.ToggleMenu();
+            _exitDialog = new GUIExitDialog();
+            _exitDialog.ToggleMenu();
         }
 
         public void InitGame()

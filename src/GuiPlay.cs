@@ -192,7 +192,7 @@ namespace SuicideBomber
         public override void OnRender(Vector2 offset, RectangleF updateRect)
         {   
             text0.Text = "Score: " + Game.Instance.ScoreText;
-            Game.Instance._dialog1.text1.Text = "Level Score: " + Game.Instance.LevelScore;
+            Game.Instance._waveDialog.text1.Text = "Level Score: " + Game.Instance.LevelScore;
             // The 1280 sizes are set first and then replaced at 640 or 1920. Base health is
             // divided by 1000, so 500 health fills half the bar (120 of 240).
             float s = 240.0f * (Game.Instance.BaseHealth / 1000.0f);
@@ -238,7 +238,7 @@ namespace SuicideBomber
                 // Resetting the counter here stops the menu from opening again on the next frame.
                 Game.Instance.LevelCountDown = 0;
                 _levelDone = false;
-                Game.Instance._dialog1.MenuOn();
+                Game.Instance._waveDialog.MenuOn();
             
             }
             

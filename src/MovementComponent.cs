@@ -125,7 +125,7 @@ namespace SuicideBomber
         {
             if (val > 0.0f)
             {
-                Game.Instance._exit1.ToggleMenu();
+                Game.Instance._exitDialog.ToggleMenu();
             }
         }
         public void _FireA( float val )

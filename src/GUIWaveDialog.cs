@@ -12,7 +12,7 @@ namespace SuicideBomber
     /// End-of-wave dialog showing level score, bonus and total. The constructor builds it and
     /// immediately pushes it, so creating an instance shows it.
     /// </summary>
-    public class GUIDialog1 : GUIControl, IGUIScreen
+    public class GUIWaveDialog : GUIControl, IGUIScreen
     {
         //gui objects in this class
         GUIControl _menu;
@@ -24,7 +24,7 @@ namespace SuicideBomber
         GUIText text3 = new GUIText();
 
 
-        public GUIDialog1()
+        public GUIWaveDialog()
         {
             _createDialog();
         }
