@@ -104,7 +104,7 @@ namespace SuicideBomber
             input.BindCommand(ggPlayer, InputCommand.FireWeapon, _buyThis, null);
             // These commands are bound to an empty handler while the menu is up.
             input.BindCommand(ggPlayer, InputCommand.LaunchBomb, _nuttin, null);
-            input.BindCommand(ggPlayer, InputCommand.Raccily, _nuttin, null);
+            input.BindCommand(ggPlayer, InputCommand.Jump, _nuttin, null);
 
             input.BindCommand(ggPlayer, InputCommand.Up, _nuttin, null);
             input.BindCommand(ggPlayer, InputCommand.Down, _nuttin, null);

@@ -239,14 +239,14 @@ namespace SuicideBomber
             // Commands are bound only for the current player's controller.
             int player = (int)Game.Instance.CurrentPlayer;
 
-            // UI_Arc5 closes the table. The gameplay commands below go to an empty handler so they
-            // have no effect while the table is shown.
-            map.BindCommand(player, (int)InputCommand.UI_Arc5, new InputMap.MakeDelegate(this._menuOff), null);
-            map.BindCommand(player, (int)InputCommand.Thrust, new InputMap.MakeDelegate(this._nuttin), null);
-            map.BindCommand(player, (int)InputCommand.Fire, new InputMap.MakeDelegate(this._nuttin), null);
-            map.BindCommand(player, (int)InputCommand.Jump, new InputMap.MakeDelegate(this._nuttin), null);
-            map.BindCommand(player, (int)InputCommand.Left, new InputMap.MakeDelegate(this._nuttin), null);
-            map.BindCommand(player, (int)InputCommand.Right, new InputMap.MakeDelegate(this._nuttin), null);
+            // ToggleGameScreen closes the table. The gameplay commands below go to an empty handler
+            // so they have no effect while the table is shown.
+            map.BindCommand(player, InputCommand.ToggleGameScreen, new InputMap.MakeDelegate(this._menuOff), null);
+            map.BindCommand(player, InputCommand.Thrust, new InputMap.MakeDelegate(this._nuttin), null);
+            map.BindCommand(player, InputCommand.Fire, new InputMap.MakeDelegate(this._nuttin), null);
+            map.BindCommand(player, InputCommand.Jump, new InputMap.MakeDelegate(this._nuttin), null);
+            map.BindCommand(player, InputCommand.Left, new InputMap.MakeDelegate(this._nuttin), null);
+            map.BindCommand(player, InputCommand.Right, new InputMap.MakeDelegate(this._nuttin), null);
             // InputMap must be set before ToggleMenu, because ToggleMenu pushes it.
             InputMap = map;
             // _menu is not on the canvas yet, so this call shows the table as soon as it is built.

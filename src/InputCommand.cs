@@ -10,11 +10,9 @@ namespace SuicideBomber
     {
         public const int Fire = GamePadInput.Button.A;
         public const int FireWeapon = GamePadInput.Button.A;
-        public const int UI_Arc5 = GamePadInput.Button.B;
         public const int ToggleGameScreen = GamePadInput.Button.B;
         public const int LaunchBomb = GamePadInput.Button.X;
         public const int Jump = GamePadInput.Button.Y;
-        public const int Raccily = GamePadInput.Button.Y;
         public const int closeApp = GamePadInput.Button.Back;
         public const int Up = GamePadInput.Button.DPadUp;
         public const int Down = GamePadInput.Button.DPadDown;
