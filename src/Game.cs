@@ -68,9 +68,9 @@ namespace SuicideBomber
         public PlayerIndex CurrentPlayer { get; set; }
         public string CurrentPlayerName { get; set; }
 
-        private string[] dfaultNames;
-        private int[] dfaultScores;
-        private int[] dfaultLvl;
+        private string[] defaultNames;
+        private int[] defaultScores;
+        private int[] defaultLevels;
         public int LevelCountDown { get; set; }
         public bool GameOver { get; set; }
         public float SFXVol { get; set; }
@@ -85,11 +85,11 @@ namespace SuicideBomber
         /// size used everywhere else.
         /// </summary>
         public Game()
-        {            dfaultNames = new string[10] {"Red Falcon", "Iron Mole", "Blue Comet",
+        {            defaultNames = new string[10] {"Red Falcon", "Iron Mole", "Blue Comet",
             "Sandy Dune", "Night Owl", "Green Tiger", "Stone Fox", "Quick Otter", "Silver Hawk", "Lucky Crow"};
-            dfaultScores = new int[10] { 500000, 450000, 400000, 350000, 300000, 250000, 200000,
+            defaultScores = new int[10] { 500000, 450000, 400000, 350000, 300000, 250000, 200000,
             150000, 100000, 35000};
-            dfaultLvl = new int[10] { 10, 10, 9, 8, 7, 6, 5, 4, 3, 2 };
+            defaultLevels = new int[10] { 10, 10, 9, 8, 7, 6, 5, 4, 3, 2 };
         }
 
         /// <summary>
@@ -113,9 +113,9 @@ namespace SuicideBomber
             // finds no file or no device.
             for (int i = 0; i < 10; i++) // fill in default scores
             {
-                e.PlayerName = dfaultNames[i];
-                e.Score = dfaultScores[i];
-                e.Level = dfaultLvl[i];
+                e.PlayerName = defaultNames[i];
+                e.Score = defaultScores[i];
+                e.Level = defaultLevels[i];
                 HighScores.Add(e);
             }
 

@@ -30,7 +30,7 @@ namespace SuicideBomber
         /// This GUI screen is our start screen. It waits until
         /// a player presses Start or A and then starts.
         /// </summary>
-        string[] dfaultNames = new String[10] {"Xobubie", "The Big Daddio", "Raeven Cool", "Cheryl",
+        string[] defaultNames = new String[10] {"Xobubie", "The Big Daddio", "Raeven Cool", "Cheryl",
             "General D. Fault", "Pvt. Parts",
             "Baby Henry", "Maggie", "Mister P. Nutt", "Saffron"};
 
@@ -83,7 +83,7 @@ namespace SuicideBomber
                     if (gamer != null)
                         Game.Instance.CurrentPlayerName = gamer.Gamertag;
                     else
-                        Game.Instance.CurrentPlayerName = dfaultNames[Game.Instance.ggRandom.Next(0, dfaultNames.Length)];
+                        Game.Instance.CurrentPlayerName = defaultNames[Game.Instance.ggRandom.Next(0, defaultNames.Length)];
 
                     // The loop stops at the first match, so if several pads press in the same frame
                     // the first one found becomes the current player.
