@@ -160,7 +160,7 @@ namespace SuicideBomber
                     int distW = (int)(Math.Sqrt(x * x + y * y));
 
                     Game.Instance.LevelScore += _points * distW;
-                    Game.Instance.ScoreText += _points * distW;
+                    Game.Instance.Score += _points * distW;
                     Game.Instance.KillCount++; 
 
                     // Deletion is deferred through MarkForDelete instead of removing the object

@@ -75,10 +75,10 @@ namespace SuicideBomber
                 text2.Text = "Level Bonus: " + lb;
                 text3.Text = "Total Score: " + ts;
 
-                // Only the bonus is added here, so ScoreText is expected to already include the
+                // Only the bonus is added here, so Score is expected to already include the
                 // level score. Each call adds the bonus again, so showing the dialog twice for one
                 // wave counts it twice.
-                Game.Instance.ScoreText = Game.Instance.ScoreText + lb;
+                Game.Instance.Score = Game.Instance.Score + lb;
 
                 GUICanvas.Instance.PushDialogControl(_menu, 0);
             }
@@ -103,7 +103,7 @@ namespace SuicideBomber
                 text1.Text = "Level Score: " + ls;
                 text2.Text = "Level Bonus: " + lb;
                 text3.Text = "Total Score: " + ts;
-                Game.Instance.ScoreText = Game.Instance.ScoreText + lb;
+                Game.Instance.Score = Game.Instance.Score + lb;
 
                 GUICanvas.Instance.PushDialogControl(_menu, 0);
             }

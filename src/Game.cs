@@ -54,7 +54,7 @@ namespace SuicideBomber
         /// </summary>
         public static StorageDevice StorageDevice = null;
         public System.Random ggRandom = new Random();
-        public int ScoreText { get; set; }
+        public int Score { get; set; }
         public int BaseHealth { get; set; }
         public int LevelScore { get; set; }
         public int LaunchCount { get; set; }
@@ -184,7 +184,7 @@ namespace SuicideBomber
         /// </summary>
         public void ShowMainMenu()
         {
-            // Scores are handled before the level is unloaded, while ScoreText and CurrentLevel
+            // Scores are handled before the level is unloaded, while Score and CurrentLevel
             // still hold the finished game's values.
             doTheScores();
             UnloadLevel();
@@ -220,7 +220,7 @@ namespace SuicideBomber
         public void InitGame()
         {
             // Initialize the score to 0
-            ScoreText = 0;
+            Score = 0;
             BaseHealth = 1000;
             LevelScore = 0;
             LaunchCount = 0;
@@ -268,7 +268,7 @@ namespace SuicideBomber
                     CurrentPlayerName = currentGamer.Gamertag;
                 }
                 // A zero score reloads the defaults and saved table instead of recording an entry.
-                if (ScoreText == 0) // re run game was over, no score to count
+                if (Score == 0) // re run game was over, no score to count
                 {
                     InitHighScores(); // reset defaults
                 }
@@ -425,7 +425,7 @@ namespace SuicideBomber
             // Add the new high scores to our list, and remove the outdated ones
             HighScoreData newScore;
             newScore.PlayerName = Instance.CurrentPlayerName;
-            newScore.Score = Instance.ScoreText;
+            newScore.Score = Instance.Score;
             newScore.Level = Instance.CurrentLevel;
             // Inserts before the first lower score, so ties keep the older entry ahead; a score at
             // or below all 10 is dropped, but the file is still saved.

@@ -191,7 +191,7 @@ namespace SuicideBomber
         /// </summary>
         public override void OnRender(Vector2 offset, RectangleF updateRect)
         {   
-            text0.Text = "Score: " + Game.Instance.ScoreText;
+            text0.Text = "Score: " + Game.Instance.Score;
             Game.Instance._waveDialog.text1.Text = "Level Score: " + Game.Instance.LevelScore;
             // The 1280 sizes are set first and then replaced at 640 or 1920. Base health is
             // divided by 1000, so 500 health fills half the bar (120 of 240).

@@ -55,7 +55,7 @@ namespace SuicideBomber.Tests
                 health.ReduceHealth(5, null);
 
                 Assert.Equal(100, Game.Instance.LevelScore);
-                Assert.Equal(100, Game.Instance.ScoreText);
+                Assert.Equal(100, Game.Instance.Score);
                 Assert.Equal(1, Game.Instance.DeathCount);
                 Assert.Equal(1, Game.Instance.KillCount);
                 Assert.Equal(new Vector2(30, 60), GameRun.Unnamed().Single().Position);

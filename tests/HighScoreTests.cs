@@ -42,7 +42,7 @@ namespace SuicideBomber.Tests
                 GameRun.Scene("aiming", 0, 0, new MovementComponent());
             }), "a", (Action)(() =>
             {
-                Game.Instance.ScoreText = score;
+                Game.Instance.Score = score;
                 Game.Instance.CurrentLevel = level;
             }), "start", "b");
         }
@@ -97,19 +97,19 @@ namespace SuicideBomber.Tests
             GameRun.Play("wait 599", FullVersion, "a", (Action)(() =>
             {
                 Game.Instance.CurrentPlayerName = "Tie";
-                Game.Instance.ScoreText = 400000;
+                Game.Instance.Score = 400000;
                 Game.Instance.SaveAScore();
                 Assert.Equal(new[] { "Blue Comet", "Tie", "Sandy Dune" }, Names().Skip(2).Take(3));
 
                 Game.Instance.CurrentPlayerName = "Low";
-                Game.Instance.ScoreText = 100000;
+                Game.Instance.Score = 100000;
                 Game.Instance.SaveAScore();
                 Assert.DoesNotContain("Low", Names());
                 Assert.Equal(10, Game.HighScores.Count);
                 Assert.Equal("Silver Hawk", Game.HighScores[9].PlayerName);
 
                 Game.Instance.CurrentPlayerName = "Top";
-                Game.Instance.ScoreText = 500001;
+                Game.Instance.Score = 500001;
                 Game.Instance.SaveAScore();
                 Assert.Equal(new[] { "Top", "Red Falcon" }, Names().Take(2));
                 Assert.Equal(10, Game.HighScores.Count);

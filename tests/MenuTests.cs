@@ -137,9 +137,9 @@ namespace SuicideBomber.Tests
             Assert.Contains("guide: marketplace for player One", market);
             Assert.DoesNotContain("dialog", GameRun.LastScreen(market));
 
-            string back = GameRun.Play(GameRun.ToMenu, "up", "a", (Action)(() => Game.Instance.ScoreText = 700), "b", (Action)(() =>
+            string back = GameRun.Play(GameRun.ToMenu, "up", "a", (Action)(() => Game.Instance.Score = 700), "b", (Action)(() =>
             {
-                Assert.Equal(0, Game.Instance.ScoreText);
+                Assert.Equal(0, Game.Instance.Score);
                 Assert.Equal(10, Game.Instance.LevelCount);
             }));
             Assert.DoesNotContain("dialog", GameRun.LastScreen(back));

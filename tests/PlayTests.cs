@@ -49,7 +49,7 @@ namespace SuicideBomber.Tests
             {
                 Assert.Equal(1, Game.Instance.CurrentLevel);
                 Assert.Equal(12, Game.Instance.LevelCount);
-                Assert.Equal(0, Game.Instance.ScoreText);
+                Assert.Equal(0, Game.Instance.Score);
                 Assert.Equal(1000, Game.Instance.BaseHealth);
                 Assert.Equal(1000, Find("fort").Components.FindComponent<DestructibleComponent>().Health);
                 Assert.Equal(17, Rate("JeepLauncherTemplate"));
@@ -94,12 +94,12 @@ namespace SuicideBomber.Tests
                 Game.Instance.DeathCount = 12;
                 Game.Instance.LaunchCount = 12;
                 Game.Instance.LevelScore = 500;
-                Game.Instance.ScoreText = 500;
+                Game.Instance.Score = 500;
             }), "wait 60", (Action)(() => Assert.Equal(1, Game.Instance.Engine.GameTimeScale)), "wait 1", (Action)(() =>
             {
                 Assert.Equal(0, Game.Instance.Engine.GameTimeScale);
-                Assert.Equal(10500, Game.Instance.ScoreText);
-            }), "wait 100", (Action)(() => Assert.Equal(10500, Game.Instance.ScoreText)), "a", (Action)(() =>
+                Assert.Equal(10500, Game.Instance.Score);
+            }), "wait 100", (Action)(() => Assert.Equal(10500, Game.Instance.Score)), "a", (Action)(() =>
             {
                 Assert.Equal(2, Game.Instance.CurrentLevel);
                 Assert.Equal(16, Game.Instance.LevelCount);
