@@ -112,7 +112,7 @@ namespace SuicideBomber
             
 
             // Register for ticks.
-            ProcessList.Instance.AddTickCallback(owner, (ITickObject)this);
+            ProcessList.Instance.AddTickCallback(owner, this);
             
 
             return true;

@@ -273,9 +273,8 @@ namespace SuicideBomber
                 Game.Instance.SoundGroup.PlaySound("menuClick");
                 // One step is 0.05, capped at 1.0, so it takes 20 presses to go from silent to
                 // full volume.
-                Game.Instance.SFXVol = (float)Math.Min(Game.Instance.SFXVol + 0.05f, 1.0f);
-                AudioCategory AC = Game.Instance.Engine.SFXDevice.GetCategory("SFX");
-                AC.SetVolume(Game.Instance.SFXVol);
+                Game.Instance.SFXVol = Math.Min(Game.Instance.SFXVol + 0.05f, 1.0f);
+                Game.Instance.Engine.SFXDevice.GetCategory("SFX").SetVolume(Game.Instance.SFXVol);
                 // The bar is resized right after the volume changes so the fill matches the new
                 // level.
                 SFXbar.Size = new Vector2((baseW - 16) * Game.Instance.SFXVol, baseH - 16);
@@ -284,9 +283,8 @@ namespace SuicideBomber
             {
                 // Only the SFX branch plays the click, so the feedback sound can be heard at the
                 // new SFX level.
-                Game.Instance.MusicVol = (float)Math.Min(Game.Instance.MusicVol + 0.05f, 1.0f);
-                AudioCategory AC = Game.Instance.Engine.SFXDevice.GetCategory("Music");
-                AC.SetVolume(Game.Instance.MusicVol);
+                Game.Instance.MusicVol = Math.Min(Game.Instance.MusicVol + 0.05f, 1.0f);
+                Game.Instance.Engine.SFXDevice.GetCategory("Music").SetVolume(Game.Instance.MusicVol);
                 MUSbar.Size = new Vector2((baseW - 16) * Game.Instance.MusicVol, baseH - 16);
             }
         }
@@ -297,16 +295,14 @@ namespace SuicideBomber
             {
                 Game.Instance.SoundGroup.PlaySound("menuClick");
                 // The volume is clamped at 0.0, so repeated presses never push it negative.
-                Game.Instance.SFXVol = (float)Math.Max(Game.Instance.SFXVol - 0.05f, 0.0f);
-                AudioCategory AC = Game.Instance.Engine.SFXDevice.GetCategory("SFX");
-                AC.SetVolume(Game.Instance.SFXVol);
+                Game.Instance.SFXVol = Math.Max(Game.Instance.SFXVol - 0.05f, 0.0f);
+                Game.Instance.Engine.SFXDevice.GetCategory("SFX").SetVolume(Game.Instance.SFXVol);
                 SFXbar.Size = new Vector2((baseW - 16) * Game.Instance.SFXVol, baseH - 16);
             }
             else
             {
-                Game.Instance.MusicVol = (float)Math.Max(Game.Instance.MusicVol - 0.05f, 0.0f);
-                AudioCategory AC = Game.Instance.Engine.SFXDevice.GetCategory("Music");
-                AC.SetVolume(Game.Instance.MusicVol);
+                Game.Instance.MusicVol = Math.Max(Game.Instance.MusicVol - 0.05f, 0.0f);
+                Game.Instance.Engine.SFXDevice.GetCategory("Music").SetVolume(Game.Instance.MusicVol);
                 MUSbar.Size = new Vector2((baseW - 16) * Game.Instance.MusicVol, baseH - 16);
             }
         }

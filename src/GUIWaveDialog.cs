@@ -145,19 +145,19 @@ namespace SuicideBomber
             ts1.SizeToText = true;
             text0.Text = "Level Score: ";
             text0.Position = new Vector2(135, 170);
-            text0.Style = (GUIStyle)ts1;
+            text0.Style = ts1;
             text0.Folder = _menu;
             text1.Text = "Level Bonus: ";
             text1.Position = new Vector2(135, 195);
-            text1.Style = (GUIStyle)ts1;
+            text1.Style = ts1;
             text1.Folder = _menu;
             text2.Text = "Total Score: ";
             text2.Position = new Vector2(135, 220);
-            text2.Style = (GUIStyle)ts1;
+            text2.Style = ts1;
             text2.Folder = _menu;
             text3.Text = "Total Score: ";
             text3.Position = new Vector2(135, 245);
-            text3.Style = (GUIStyle)ts1;
+            text3.Style = ts1;
             text3.Folder = _menu;
             }
             if (backbufferWidth == 1280)
@@ -168,19 +168,19 @@ namespace SuicideBomber
                 ts1.SizeToText = true;
                 text0.Text = "Level Score: ";
                 text0.Position = new Vector2(235, 220);
-                text0.Style = (GUIStyle)ts1;
+                text0.Style = ts1;
                 text0.Folder = _menu;
                 text1.Text = "Level Bonus: ";
                 text1.Position = new Vector2(235, 260);
-                text1.Style = (GUIStyle)ts1;
+                text1.Style = ts1;
                 text1.Folder = _menu;
                 text2.Text = "Total Score: ";
                 text2.Position = new Vector2(235, 300);
-                text2.Style = (GUIStyle)ts1;
+                text2.Style = ts1;
                 text2.Folder = _menu;
                 text3.Text = "Total Score: ";
                 text3.Position = new Vector2(235, 340);
-                text3.Style = (GUIStyle)ts1;
+                text3.Style = ts1;
                 text3.Folder = _menu;
             }
             if (backbufferWidth == 1920)
@@ -191,19 +191,19 @@ namespace SuicideBomber
                 ts1.SizeToText = true;
                 text0.Text = "Level Score: ";
                 text0.Position = new Vector2(350, 360);
-                text0.Style = (GUIStyle)ts1;
+                text0.Style = ts1;
                 text0.Folder = _menu;
                 text1.Text = "Level Bonus: ";
                 text1.Position = new Vector2(350, 424);
-                text1.Style = (GUIStyle)ts1;
+                text1.Style = ts1;
                 text1.Folder = _menu;
                 text2.Text = "Total Score: ";
                 text2.Position = new Vector2(350, 488);
-                text2.Style = (GUIStyle)ts1;
+                text2.Style = ts1;
                 text2.Folder = _menu;
                 text3.Text = "Total Score: ";
                 text3.Position = new Vector2(350, 552);
-                text3.Style = (GUIStyle)ts1;
+                text3.Style = ts1;
                 text3.Folder = _menu;
             }
 

@@ -300,7 +300,7 @@ namespace SuicideBomber
             {
                 // Picks a point between 10 and two thirds of LevelCount; with LevelCount 50 that
                 // is 10 to 33. Random.Next throws if the upper bound falls below 10.
-                turretWin = ggRandom.Next(10,LevelCount-(int)(LevelCount/3)); // begin introducing player defence ai close to end
+                turretWin = ggRandom.Next(10,LevelCount-LevelCount/3); // begin introducing player defence ai close to end
             }
             AILauncherComponent _lComponent = null;
             T2DSceneObject _templateObject;
