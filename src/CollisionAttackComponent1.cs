@@ -116,9 +116,9 @@ namespace SuicideBomber
         {
             base.CopyTo(obj);
 
-            CollisionAttackComponent1 weaponComponent = (CollisionAttackComponent1)obj;
+            CollisionAttackComponent1 component = (CollisionAttackComponent1)obj;
 
-            weaponComponent.EnemyType = EnemyType;
+            component.EnemyType = EnemyType;
             
         }
 

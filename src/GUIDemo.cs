@@ -94,20 +94,20 @@ namespace SuicideBomber
             InputMap input = new InputMap();
 
             // bind a delegate to the toggle game screen command
-            int ggPlayer = (int)Game.Instance.CurrentPlayer;
+            int player = (int)Game.Instance.CurrentPlayer;
 
             
             // Bound to the current player's index only, so input from other controllers is not
             // routed to these commands.
-            input.BindCommand(ggPlayer, InputCommand.ToggleGameScreen, ToggleMenu, null);
-            input.BindCommand(ggPlayer, InputCommand.closeApp, _totallyQuit, null);
-            input.BindCommand(ggPlayer, InputCommand.FireWeapon, _buyThis, null);
+            input.BindCommand(player, InputCommand.ToggleGameScreen, ToggleMenu, null);
+            input.BindCommand(player, InputCommand.closeApp, _totallyQuit, null);
+            input.BindCommand(player, InputCommand.FireWeapon, _buyThis, null);
             // These commands are bound to an empty handler while the menu is up.
-            input.BindCommand(ggPlayer, InputCommand.LaunchBomb, _nuttin, null);
-            input.BindCommand(ggPlayer, InputCommand.Jump, _nuttin, null);
+            input.BindCommand(player, InputCommand.LaunchBomb, _nuttin, null);
+            input.BindCommand(player, InputCommand.Jump, _nuttin, null);
 
-            input.BindCommand(ggPlayer, InputCommand.Up, _nuttin, null);
-            input.BindCommand(ggPlayer, InputCommand.Down, _nuttin, null);
+            input.BindCommand(player, InputCommand.Up, _nuttin, null);
+            input.BindCommand(player, InputCommand.Down, _nuttin, null);
 
 
 

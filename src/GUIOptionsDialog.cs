@@ -228,23 +228,23 @@ namespace SuicideBomber
             InputMap _inputMap = new InputMap();
             // Bindings are fixed to the player chosen when the dialog is built; a later change of
             // CurrentPlayer does not rebind them.
-            int CurrentPlayer = (int)Game.Instance.CurrentPlayer;
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.A, new InputMap.MakeDelegate(_menuOff), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.DPadRight, new InputMap.MakeDelegate(volUp), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.DPadLeft, new InputMap.MakeDelegate(volDown), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.Right, new InputMap.MakeDelegate(volUp), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.Left, new InputMap.MakeDelegate(volDown), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.DPadUp, new InputMap.MakeDelegate(MoveUp), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.DPadDown, new InputMap.MakeDelegate(MoveDown), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.Up, new InputMap.MakeDelegate(MoveUp), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.Down, new InputMap.MakeDelegate(MoveDown), null);
+            int player = (int)Game.Instance.CurrentPlayer;
+            _inputMap.BindCommand(player, GamePadInput.Button.A, new InputMap.MakeDelegate(_menuOff), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.DPadRight, new InputMap.MakeDelegate(volUp), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.DPadLeft, new InputMap.MakeDelegate(volDown), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.Right, new InputMap.MakeDelegate(volUp), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.Left, new InputMap.MakeDelegate(volDown), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.DPadUp, new InputMap.MakeDelegate(MoveUp), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.DPadDown, new InputMap.MakeDelegate(MoveDown), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.Up, new InputMap.MakeDelegate(MoveUp), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.Down, new InputMap.MakeDelegate(MoveDown), null);
 
             // Not using these buttons
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.B, new InputMap.MakeDelegate(_nuttin), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.X, new InputMap.MakeDelegate(_nuttin), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.Y, new InputMap.MakeDelegate(_nuttin), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.Start, new InputMap.MakeDelegate(_nuttin), null);
-            _inputMap.BindCommand(CurrentPlayer, GamePadInput.Button.Back, new InputMap.MakeDelegate(_nuttin), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.B, new InputMap.MakeDelegate(_nuttin), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.X, new InputMap.MakeDelegate(_nuttin), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.Y, new InputMap.MakeDelegate(_nuttin), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.Start, new InputMap.MakeDelegate(_nuttin), null);
+            _inputMap.BindCommand(player, GamePadInput.Button.Back, new InputMap.MakeDelegate(_nuttin), null);
             InputMap = _inputMap;
 
 

@@ -173,8 +173,8 @@ namespace SuicideBomber
         }
         public void start2play()
         {
-            StartPlay _StartPlay = new StartPlay();
-            GUICanvas.Instance.SetContentControl(_StartPlay);
+            StartPlay startPlay = new StartPlay();
+            GUICanvas.Instance.SetContentControl(startPlay);
             // Must run before StartGame, because InitGame calls MixBaseLinks, which writes into
             // these arrays.
             InitBaseLinks();

@@ -20,7 +20,7 @@ namespace SuicideBomber
         private GUIBitmap _exitBut = null;
         private GUIBitmap[] _list = new GUIBitmap[5];
         private GUIScoreDialog _topScores = null;
-		private GUIOptionsDialog _options1 = null;
+		private GUIOptionsDialog _options = null;
         private GUICredits _credits = null;
 
         private int _currentSelection = 0;
@@ -186,8 +186,8 @@ namespace SuicideBomber
             // returns it to its first state.
             _topScores.ToggleMenu();
 
-			_options1 = new GUIOptionsDialog();
-			_options1.ToggleMenu();
+			_options = new GUIOptionsDialog();
+			_options.ToggleMenu();
 
             _credits = new GUICredits();
             _credits.ToggleMenu();
@@ -245,7 +245,7 @@ namespace SuicideBomber
                     ShowScores();
                     break;
                 case 2:
-                    _options1.ToggleMenu();
+                    _options.ToggleMenu();
                     break;
                 case 3:
                     _credits.ToggleMenu();
@@ -261,7 +261,7 @@ namespace SuicideBomber
         /// <summary>
         /// Empty handler bound to inputs the menu should swallow.
         /// </summary>
-        public void ded() { }
+        public void DoNothing() { }
 
         #region Methods
 
@@ -277,11 +277,11 @@ namespace SuicideBomber
 
             // These bindings replace the game's movement controls while the menu is active;
             // AltFire and Jump act as extra up and down keys.
-            globalInput.BindCommand(player, TorqueInputCodes.MoveUp, ded, null);
-            globalInput.BindCommand(player, TorqueInputCodes.MoveDown, ded, null);
-            globalInput.BindCommand(player, TorqueInputCodes.MoveLeft, ded, null);
-            globalInput.BindCommand(player, TorqueInputCodes.MoveRight, ded, null);
-            globalInput.BindCommand(player, TorqueInputCodes.AimLeft, ded, null);
+            globalInput.BindCommand(player, TorqueInputCodes.MoveUp, DoNothing, null);
+            globalInput.BindCommand(player, TorqueInputCodes.MoveDown, DoNothing, null);
+            globalInput.BindCommand(player, TorqueInputCodes.MoveLeft, DoNothing, null);
+            globalInput.BindCommand(player, TorqueInputCodes.MoveRight, DoNothing, null);
+            globalInput.BindCommand(player, TorqueInputCodes.AimLeft, DoNothing, null);
             globalInput.BindCommand(player, TorqueInputCodes.AltFire, MoveUp, null);
             globalInput.BindCommand(player, TorqueInputCodes.Jump, MoveDown, null);
 
