@@ -208,7 +208,7 @@ namespace SuicideBomber
             MUSbar.Size = new Vector2((baseW - 16) * Game.Instance.MusicVol, baseH - 16);
 
             ts1.FontType = fnt;
-            ts1.TextColor[CustomColor.CUSTOMCOLOR_DEFAULT] = Color.White;
+            ts1.TextColor[CustomColor.ColorBase] = Color.White;
             ts1.IsOpaque = false;
             ts1.SizeToText = true;
 

@@ -112,7 +112,7 @@ namespace SuicideBomber
             if (screenWidth == 640)
             {
                 ts1.FontType = "data\\SpriteFont3";
-                ts1.TextColor[CustomColor.Normal] = Color.White;
+                ts1.TextColor[CustomColor.ColorBase] = Color.White;
                 ts1.IsOpaque = false;
                 ts1.SizeToText = true;
 
@@ -155,7 +155,7 @@ namespace SuicideBomber
              if (screenWidth == 1920)
             {
                 ts1.FontType = "data\\SpriteFont4";
-                ts1.TextColor[CustomColor.Normal] = Color.White;
+                ts1.TextColor[CustomColor.ColorBase] = Color.White;
                 ts1.IsOpaque = false;
                 ts1.SizeToText = true;
 
@@ -196,7 +196,7 @@ namespace SuicideBomber
             if (screenWidth != 640 && screenWidth != 1920)
             {
                 ts1.FontType = "data\\SpriteFont2";
-                ts1.TextColor[CustomColor.Normal] = Color.White;
+                ts1.TextColor[CustomColor.ColorBase] = Color.White;
                 ts1.IsOpaque = false;
                 ts1.SizeToText = true;
 

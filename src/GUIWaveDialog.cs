@@ -140,7 +140,7 @@ namespace SuicideBomber
             if (backbufferWidth == 640)
             {
             ts1.FontType = "data\\SpriteFont3";
-            ts1.TextColor[CustomColor.Normal] = Color.White;
+            ts1.TextColor[CustomColor.ColorBase] = Color.White;
             ts1.IsOpaque = false;
             ts1.SizeToText = true;
             text0.Text = "Level Score: ";
@@ -163,7 +163,7 @@ namespace SuicideBomber
             if (backbufferWidth == 1280)
             {
                 ts1.FontType = "data\\SpriteFont1";
-                ts1.TextColor[CustomColor.Normal] = Color.White;
+                ts1.TextColor[CustomColor.ColorBase] = Color.White;
                 ts1.IsOpaque = false;
                 ts1.SizeToText = true;
                 text0.Text = "Level Score: ";
@@ -186,7 +186,7 @@ namespace SuicideBomber
             if (backbufferWidth == 1920)
             {
                 ts1.FontType = "data\\SpriteFont4";
-                ts1.TextColor[CustomColor.Normal] = Color.White;
+                ts1.TextColor[CustomColor.ColorBase] = Color.White;
                 ts1.IsOpaque = false;
                 ts1.SizeToText = true;
                 text0.Text = "Level Score: ";

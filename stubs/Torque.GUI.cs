@@ -38,9 +38,7 @@ namespace GarageGames.Torque.GUI
 
     public enum CustomColor
     {
-        CUSTOMCOLOR_DEFAULT,
-        ColorBase,
-        Normal
+        ColorBase
     }
 
     public delegate void GUIWakeDelegate(GUIControl control);
