@@ -70,33 +70,33 @@ namespace SuicideBomber
             Size = new Vector2(1280, 720);
             Style.PreserveAspectRatio = true;
             
-            GUIBitmapStyle GUIBitmapStyle0 = new GUIBitmapStyle();
+            GUIBitmapStyle boxStyle = new GUIBitmapStyle();
             // Bars are stretched to the sizes set below instead of the size of their bitmaps, so
             // the fill width can follow the value it shows.
-            GUIBitmapStyle0.SizeToBitmap = false;
+            boxStyle.SizeToBitmap = false;
             
-            GUIBitmapStyle0.IsOpaque = false;
+            boxStyle.IsOpaque = false;
             hbox = new GUIBitmap();
-            hbox.Style = GUIBitmapStyle0;
+            hbox.Style = boxStyle;
             hbox.Bitmap = "data\\images\\GUI\\tanredbar";
             hbox.Folder = this;
             
-            GUIBitmapStyle GUIBitmapStyle1 = new GUIBitmapStyle();
-            GUIBitmapStyle1.SizeToBitmap = false;
+            GUIBitmapStyle barStyle = new GUIBitmapStyle();
+            barStyle.SizeToBitmap = false;
             
             hbar = new GUIBitmap();
-            hbar.Style = GUIBitmapStyle1;
+            hbar.Style = barStyle;
             hbar.Bitmap = "data\\images\\GUI\\greenBar";
             
             hbar.Folder = this;
             
             ebox = new GUIBitmap();
-            ebox.Style = GUIBitmapStyle0;
+            ebox.Style = boxStyle;
             ebox.Bitmap = "data\\images\\GUI\\tanredbar";
             ebox.Folder = this;
             
             ebar = new GUIBitmap();
-            ebar.Style = GUIBitmapStyle1;
+            ebar.Style = barStyle;
             ebar.Bitmap = "data\\images\\GUI\\yellowBar";
             
             
