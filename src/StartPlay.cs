@@ -67,7 +67,7 @@ namespace SuicideBomber
         {
             // Polls all four controller slots every frame, so whichever pad presses Start or A
             // first becomes the current player.
-            for (PlayerIndex pi = PlayerIndex.One; pi <= PlayerIndex.Three; pi++)
+            for (PlayerIndex pi = PlayerIndex.One; pi <= PlayerIndex.Four; pi++)
             {
                 GamePadState gps = GamePad.GetState(pi);
                 if (gps.Buttons.Start == ButtonState.Pressed ||

@@ -25,9 +25,9 @@ namespace SuicideBomber.Tests
         {
             string[] names = { "Xobubie", "The Big Daddio", "Raeven Cool", "Cheryl", "General D. Fault",
                 "Pvt. Parts", "Baby Henry", "Maggie", "Mister P. Nutt", "Saffron" };
-            string output = GameRun.Play("wait 600", "3 start", "down", (Action)(() =>
+            string output = GameRun.Play("wait 600", "4 start", "down", (Action)(() =>
             {
-                Assert.Equal(PlayerIndex.Three, Game.Instance.CurrentPlayer);
+                Assert.Equal(PlayerIndex.Four, Game.Instance.CurrentPlayer);
                 Assert.Contains(Game.Instance.CurrentPlayerName, names);
                 Assert.Equal(10, Game.HighScores.Count);
                 Assert.Equal("Red Falcon", Game.HighScores[0].PlayerName);
@@ -36,7 +36,7 @@ namespace SuicideBomber.Tests
 
             // The menu answers the pad that joined, not pad 1.
             Assert.Equal("play", Highlighted(output));
-            Assert.Equal("score", Highlighted(GameRun.Play("wait 600", "3 start", "down", "3 down")));
+            Assert.Equal("score", Highlighted(GameRun.Play("wait 600", "4 start", "down", "4 down")));
         }
 
         [Fact]
